@@ -1,8 +1,6 @@
 using System;
-using Boo.Lang;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class jsKeyController : MonoBehaviour
