@@ -52,7 +52,7 @@ namespace Example
             sub.hikou = Flowing("hikou", -20, 30, 120, 2);
             sub.kiku1 = Flowing("kiku1", 15, 25, 160, 2);
             sub.kiku2 = Flowing("kiku2", 25, 35, 220, 2);
-            sub.maxBallons = 10;
+            sub.maxBallons = 20;
             GameObject[] b = Balloons();
             sub.bln01 = b[0]; sub.bln02 = b[1]; sub.bln03 = b[2]; sub.bln04 = b[3]; sub.bln05 = b[4]; sub.bln06 = b[5]; sub.bln07 = b[6];
             sub.hanabi1 = Player.Prefab("hanabi1");
