@@ -65,7 +65,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void SendMessage(string methodName) => Send(methodName, null, true);
         public void SendMessage(string methodName, object value) => Send(methodName, value, true);
         public void SendMessage(string methodName, SendMessageOptions options) =>
             Send(methodName, null, options == SendMessageOptions.RequireReceiver);
