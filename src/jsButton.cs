@@ -27,36 +27,22 @@ public class jsButton : MonoBehaviour {
         //日本語以外ならば英語版へ。
 	   if(MeshEng != null && Application.systemLanguage.ToString() != "Japanese"){ gameObject.guiTexture.texture = MeshEng; }
 	//位置とサイズ調整
-        float xx;
-        float yy;
         Vector3 pos = gameObject.transform.position;
 		pos.x = 0;
-        gameObject.transform.position = pos;
-        pos = gameObject.transform.position;
 		pos.y = 0;
-        gameObject.transform.position = pos;
-        pos = gameObject.transform.position;
 		pos.z = 0.01f;
         gameObject.transform.position = pos;
 	   var Xlen = Screen.width / baseX;
-	   xx = gameObject.guiTexture.pixelInset.x;
-	   yy = gameObject.guiTexture.pixelInset.y;
 	   w = gameObject.guiTexture.pixelInset.width * Xlen;
 	   h = gameObject.guiTexture.pixelInset.height * Xlen;
-	   bX = xx * Xlen;
-	   bY = yy * Xlen; //ボタン位置Yの確定と
+	   bX = gameObject.guiTexture.pixelInset.x * Xlen;
+	   bY = gameObject.guiTexture.pixelInset.y * Xlen; //ボタン位置Yの確定と
             bY2 = 0 - h - bY;
                 Ylen = bY - bY2;
 	  Rect inset = gameObject.guiTexture.pixelInset;
 	  inset.width = w;
-			gameObject.guiTexture.pixelInset = inset;
-	  inset = gameObject.guiTexture.pixelInset;
 	  inset.height = h;
-			gameObject.guiTexture.pixelInset = inset;
-	  inset = gameObject.guiTexture.pixelInset;
 	  inset.x = bX;
-			gameObject.guiTexture.pixelInset = inset;
-	  inset = gameObject.guiTexture.pixelInset;
 	  inset.y = bY2;
 			gameObject.guiTexture.pixelInset = inset;
 	  
@@ -95,13 +81,11 @@ public class jsButton : MonoBehaviour {
     public void DispButton(int num)
     {
         //メッシュ替えできるだけで「トグルモード」ではない。
-        float tj;
-        tj = num;
-        if(tj == 0)
+        if(num == 0)
                gameObject.guiTexture.texture = tglMesh0;
-     else if(tj == 1)
+     else if(num == 1)
                gameObject.guiTexture.texture = tglMesh1;
-     else if(tj == 2)
+     else if(num == 2)
               gameObject.guiTexture.texture = tglMesh2;
            
             isDisp = true;
@@ -112,8 +96,6 @@ public class jsButton : MonoBehaviour {
     {
 		Rect inset = gameObject.guiTexture.pixelInset;
 		inset.x = bX + mvX;
-			gameObject.guiTexture.pixelInset = inset;
-		inset = gameObject.guiTexture.pixelInset;
 		inset.y = bY + mvY;
 			gameObject.guiTexture.pixelInset = inset;
     }
@@ -121,8 +103,6 @@ public class jsButton : MonoBehaviour {
     {
 		Rect inset = gameObject.guiTexture.pixelInset;
 		inset.x = bX;
-			gameObject.guiTexture.pixelInset = inset;
-		inset = gameObject.guiTexture.pixelInset;
 		inset.y = bY;
 			gameObject.guiTexture.pixelInset = inset;
         //連絡先へ信号を送る。
@@ -134,11 +114,10 @@ public class jsButton : MonoBehaviour {
        if(!isSet)
        {
     	   Rect inset = gameObject.guiTexture.pixelInset;
-    	   inset.y = gameObject.guiTexture.pixelInset.y + Ylen * 5 * Time.deltaTime;
+    	   inset.y += Ylen * 5 * Time.deltaTime;
     		gameObject.guiTexture.pixelInset = inset;
-    	   if(gameObject.guiTexture.pixelInset.y >= bY)
+    	   if(inset.y >= bY)
     	   {
-    		inset = gameObject.guiTexture.pixelInset;
     		inset.y = bY;
     			gameObject.guiTexture.pixelInset = inset;
     		isSet = true;

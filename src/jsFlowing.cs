@@ -36,11 +36,7 @@ public class jsFlowing : MonoBehaviour {
         isHide = false;
 		Vector3 pos = gameObject.transform.position;
 		pos.x = X;
-			gameObject.transform.position = pos;
-		pos = gameObject.transform.position;
 		pos.y = Y;
-			gameObject.transform.position = pos;
-		pos = gameObject.transform.position;
 		pos.z = Z;
 			gameObject.transform.position = pos;
     }

@@ -13,15 +13,13 @@ public class jsLogo : MonoBehaviour
 
     public virtual void  Start(){
 
-        if( MeshEng != null && (Application.systemLanguage).ToString() != "Japanese" )
+        if( MeshEng != null && Application.systemLanguage.ToString() != "Japanese" )
             gameObject.guiTexture.texture = MeshEng;
 
         float a = Screen.width / baseX;
-        float x = 0;
-        float y = 0;
         Vector3 pos = gameObject.transform.position;
-        pos.x = x;
-        pos.y = y;
+        pos.x = 0;
+        pos.y = 0;
         pos.z = 0.01f;
         gameObject.transform.position = pos;
 
@@ -29,18 +27,10 @@ public class jsLogo : MonoBehaviour
         h = gameObject.guiTexture.pixelInset.height * a;
         Rect r = gameObject.guiTexture.pixelInset;
         r.width = w;
-        gameObject.guiTexture.pixelInset = r;
-        r = gameObject.guiTexture.pixelInset;
         r.height = h;
-        gameObject.guiTexture.pixelInset = r;
 
-        x = (Screen.width - w) / 2;
-        r = gameObject.guiTexture.pixelInset;
-        r.x = x;
-        gameObject.guiTexture.pixelInset = r;
-        y = Screen.height - h;
-        r = gameObject.guiTexture.pixelInset;
-        r.y = y;
+        r.x = (Screen.width - w) / 2;
+        r.y = Screen.height - h;
         gameObject.guiTexture.pixelInset = r;
 
         gameObject.guiTexture.enabled = true;
