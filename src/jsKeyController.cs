@@ -229,8 +229,8 @@ public class jsKeyController : MonoBehaviour
     }
     public virtual void eraseObj() {
         for (j = 0; j < i; j++) {
-            if (go[j] != null) GameObject.Destroy(go[j].gameObject);
-            if (go2[j] != null) GameObject.Destroy(go2[j].gameObject);
+            if (go[j] != null) GameObject.Destroy(go[j]);
+            if (go2[j] != null) GameObject.Destroy(go2[j]);
         }
         foreach (Transform a in downObjParent.transform) {
             GameObject.Destroy(a.gameObject);
@@ -262,11 +262,11 @@ public class jsKeyController : MonoBehaviour
                 break;
             case 3://カメラ位置選択
                 //カメラが開始位置を指している場合に、画面をクリックしたら、ゴールローリングサンダー後のカメラワーク
-                touchStartText.guiText.enabled = ((Mathf.CeilToInt(Time.time) % 2==0)?true:false);
+                touchStartText.guiText.enabled = Mathf.CeilToInt(Time.time) % 2==0;
                 if (jsBtnAll.isClicking) flag = 4;
                 break;
             case 4:
-                touchStartText.guiText.enabled = ((Mathf.CeilToInt(Time.time) % 2==0)?true:false);
+                touchStartText.guiText.enabled = Mathf.CeilToInt(Time.time) % 2==0;
                 if (!jsBtnAll.isClicking) {
                     flag = 5;
                     touchStartText.guiText.enabled = false;
@@ -506,8 +506,8 @@ public class jsKeyController : MonoBehaviour
 
     public virtual void zure() {
         for (j = 0; j < i; j++) {
-            go[j].transform.position = go[j].transform.position = new Vector3(go[j].transform.position.x, go[j].transform.position.y, go[j].transform.position.z + addLine);
-            if (j != 0) go2[j].transform.position = go2[j].transform.position = new Vector3(go2[j].transform.position.x, go2[j].transform.position.y, go2[j].transform.position.z + addLine);
+            go[j].transform.position = new Vector3(go[j].transform.position.x, go[j].transform.position.y, go[j].transform.position.z + addLine);
+            if (j != 0) go2[j].transform.position = new Vector3(go2[j].transform.position.x, go2[j].transform.position.y, go2[j].transform.position.z + addLine);
         }
     }
     ///1線をひく
@@ -531,7 +531,7 @@ public class jsKeyController : MonoBehaviour
         v1 = go[1].transform.position - go[0].transform.position;
         decy.transform.position = go[0].transform.position;
         decy.transform.rotation = Quaternion.Euler(0, 0, 360 / 2 / Mathf.PI * (Mathf.Atan2(v1.y, v1.x)));
-        VP[0] = decy.transform.FindChild("decyChild").gameObject.transform.position;
+        VP[0] = decy.transform.FindChild("decyChild").position;
         for (m = 1; m < i - 1; m++) {
             v1 = go[m - 1].transform.position - go[m].transform.position;
             d1 = 360 / 2 / Mathf.PI * (Mathf.Atan2(v1.y, v1.x));
@@ -542,15 +542,14 @@ public class jsKeyController : MonoBehaviour
             d3 = d1 - d3 / 2;
             decy.transform.position = go[m].transform.position;
             decy.transform.rotation = Quaternion.Euler(0, 0, -90 + d3);
-            VP[m] = decy.transform.FindChild("decyChild").gameObject.transform.position;
+            VP[m] = decy.transform.FindChild("decyChild").position;
         }
         v1 = go[m].transform.position - go[m - 1].transform.position;
         decy.transform.position = go[m].transform.position;
         decy.transform.rotation = Quaternion.Euler(0, 0, 360 / 2 / Mathf.PI * (Mathf.Atan2(v1.y, v1.x)));
-        VP[m] = decy.transform.FindChild("decyChild").gameObject.transform.position;
+        VP[m] = decy.transform.FindChild("decyChild").position;
     }
     public virtual void makeCameraWork() {
-        camHigherMax = 0;
         camHigherMax = 330;
         camHigher = 0;
         camHigherAdd = camHigherMax / 5;
@@ -613,7 +612,7 @@ public class jsKeyController : MonoBehaviour
             default:
                 return;
         }
-        bc = (BoxCollider)tmpgo.gameObject.collider;
+        bc = (BoxCollider)tmpgo.collider;
         tmpgo2 = (GameObject)GameObject.Instantiate(
             tmpgo,
             new Vector3(x,bc.size.y/2f+0.1f, z),
@@ -646,7 +645,7 @@ public class jsKeyController : MonoBehaviour
                 emptyGO.transform.position = VP[i2 - 1];
                 emptyGO.transform.rotation = Quaternion.identity;
                 next = VP[i2] - VP[i2 - 1];
-                angleX = -(float)(360 / 2 / Mathf.PI * (Mathf.Atan2(next.y, next.x)));
+                angleX = -(360 / 2 / Mathf.PI * (Mathf.Atan2(next.y, next.x)));
                 emptyGO.transform.eulerAngles = new Vector3(emptyGO.transform.eulerAngles.x, 90, emptyGO.transform.eulerAngles.z);
                 emptyGO.transform.eulerAngles = new Vector3(angleX, emptyGO.transform.eulerAngles.y, emptyGO.transform.eulerAngles.z);
                 next = VP[i2];

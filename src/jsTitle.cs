@@ -79,7 +79,7 @@ public class jsTitle : MonoBehaviour
         if (Application.platform == RuntimePlatform.Android) 
         {
             if( Input.GetKeyDown(KeyCode.Escape) )
-                act.Call("testNow" , "Hello!" , 1f , (int)2);
+                act.Call("testNow" , "Hello!" , 1f , 2);
         }
 
         if( !isStart )

@@ -43,7 +43,6 @@ namespace UnityEngine
             Player.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
         public GUITexture guiTexture => Get<GUITexture>();
         public GUIText guiText => Get<GUIText>();
         public AudioSource audio => Get<AudioSource>();
