@@ -21,7 +21,7 @@ public class jsFlowing : MonoBehaviour {
 	    if(isHide) return;
 		Deg += 18.0f * Time.deltaTime;
 		if(Deg >= 360) Deg -= 360;
-        upY = Mathf.Sin(0.017453292f * Deg) * UpDownLen;
+        upY = Mathf.Sin(Mathf.Deg2Rad * Deg) * UpDownLen;
 		Vector3 pos = gameObject.transform.position;
 		pos.y = Y + upY;
 			gameObject.transform.position = pos;

@@ -102,13 +102,13 @@ public class jsTitle : MonoBehaviour
 
         Vector3 p;
         p = cst1.transform.position;
-        p.y = cst1Y + Mathf.Sin( 0.0174532924f * cst1Deg ) * 0.03f;
+        p.y = cst1Y + Mathf.Sin( Mathf.Deg2Rad * cst1Deg ) * 0.03f;
         cst1.transform.position = p;
         p = cst2.transform.position;
-        p.y = cst2Y + Mathf.Sin( 0.0174532924f * cst2Deg ) * 0.03f;
+        p.y = cst2Y + Mathf.Sin( Mathf.Deg2Rad * cst2Deg ) * 0.03f;
         cst2.transform.position = p;
         p = cst3.transform.position;
-        p.y = cst3Y + Mathf.Sin( 0.0174532924f * cst3Deg ) * 0.03f;
+        p.y = cst3Y + Mathf.Sin( Mathf.Deg2Rad * cst3Deg ) * 0.03f;
         cst3.transform.position = p;
 
         cst1Deg += 720 * Time.deltaTime;

@@ -156,7 +156,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = MathF.PI;
-        internal const float Deg2Rad = PI / 180;
+        public const float Deg2Rad = PI / 180;
 
         public static float Sin(float f) => MathF.Sin(f);
         public static float Cos(float f) => MathF.Cos(f);
