@@ -36,6 +36,4 @@ public class jsLogo : MonoBehaviour
         gameObject.guiTexture.enabled = true;
 
     }
-
-    public virtual void Main() { }    
 }

@@ -176,7 +176,4 @@ public class jsSubController : MonoBehaviour
             }
         }
     }
-
-
-    public virtual void Main() { }
 }

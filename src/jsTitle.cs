@@ -186,7 +186,4 @@ public class jsTitle : MonoBehaviour
     {
         Application.LoadLevel ("Main");
     }
-
-
-    public virtual void Main() { }
 }
